@@ -1,0 +1,7 @@
+namespace WELNEDEX
+{
+	public enum DisplayMode
+	{
+		Points,Wireframe,AAWireframe,HiddenLine,FlatShade,SmoothShade
+	}
+}

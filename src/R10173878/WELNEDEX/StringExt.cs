@@ -1,0 +1,6 @@
+using System.Collections;
+
+internal class StringLookup
+{
+    internal static Hashtable Table;
+}

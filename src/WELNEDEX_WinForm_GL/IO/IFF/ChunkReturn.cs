@@ -1,0 +1,11 @@
+using WELNEDEX;
+using WELNEDEX.ThreeD;
+
+namespace WELNEDEX.IO.IFF
+{
+	public enum ChunkReturn {
+		Skip,
+		ReadNextChunk,
+		ReadNextSubChunk		
+	}
+}
