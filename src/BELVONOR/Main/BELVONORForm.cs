@@ -244,7 +244,7 @@ namespace WELNEDEX
 		private void BuildDirFileList (string origFileName)
 		{
 			// extract the file path from the filename:
-			string path = origFileName.Substring (0, origFileName.LastIndexOf('\\') + 1);
+			string path = origFileName.Substring (0, origFileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
 			// Build the file list if file path exists:
 			if (Directory.Exists (path))
