@@ -34,14 +34,14 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
   private const float Light3Specular = 0.5f;
   private const float Light4Specular = 0.1f;
   
-  private static ColourTriple Light1Colour;
-  private static ColourTriple Light2Colour;
-  private static ColourTriple Light3Colour;
-  private static ColourTriple Light4Colour;
-  private static WELNEDEX.Geometry.Point Light1Position;
-  private static WELNEDEX.Geometry.Point Light2Position;
-  private static WELNEDEX.Geometry.Point Light3Position;
-  private static WELNEDEX.Geometry.Point Light4Position;
+  private static ColourTriple Light1Colour = new ColourTriple(1f, 1f, 1f);
+  private static ColourTriple Light2Colour = new ColourTriple(1f, 1f, 1f);
+  private static ColourTriple Light3Colour = new ColourTriple(0.9f, 0.9f, 1f);
+  private static ColourTriple Light4Colour = new ColourTriple(1f, 1f, 0.9f);
+  private static WELNEDEX.Geometry.Point Light1Position = new WELNEDEX.Geometry.Point(-100f, 100f, 150f);
+  private static WELNEDEX.Geometry.Point Light2Position = new WELNEDEX.Geometry.Point(100f, 100f, 150f);
+  private static WELNEDEX.Geometry.Point Light3Position = new WELNEDEX.Geometry.Point(0f, -100f, 150f);
+  private static WELNEDEX.Geometry.Point Light4Position = new WELNEDEX.Geometry.Point(0f, 0f, 200f);
 
 
   /// <summary>
@@ -133,14 +133,14 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
     // hidden-line rendering
     if (m_displayMode == DisplayMode.HiddenLine) {
       // do not render to colour buffer 
-      Gl.glColorMask(Gl.GL_FALSE, Gl.GL_FALSE, Gl.GL_FALSE, Gl.GL_FALSE);
+      Gl.glColorMask(false, false, false, false);
       // build polygon facets to the depth buffer
       Gl.glPolygonMode(Gl.GL_FRONT_AND_BACK, Gl.GL_FILL);
       // render each mesh in filled mode
       CallOpenGLLists();
       
       // restore colour rendering
-      Gl.glColorMask(Gl.GL_TRUE, Gl.GL_TRUE, Gl.GL_TRUE, Gl.GL_TRUE);
+      Gl.glColorMask(true, true, true, true);
       // render lines showing each mesh
       Gl.glLineWidth(1.5f);
       Gl.glPolygonMode(Gl.GL_FRONT_AND_BACK, Gl.GL_LINE);
