@@ -58,8 +58,18 @@ namespace Crownwood.Magic.Menus
 
 		private void OnClick(object sender, EventArgs e)
 		{
-			if (m_handler != null)
-				m_handler(this, e);
+			if (m_handler == null)
+				return;
+
+			m_handler(this, e);
+
+			// a dialog shown from a menu leaves the window without the keyboard
+			ToolStripItem top = m_item;
+			while (top.OwnerItem != null)
+				top = top.OwnerItem;
+			Form form = top.Owner != null ? top.Owner.FindForm() : null;
+			if (form != null && !form.ContainsFocus && form.ActiveControl != null)
+				form.ActiveControl.Focus();
 		}
 	}
 }
