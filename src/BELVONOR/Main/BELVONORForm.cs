@@ -300,6 +300,8 @@ namespace WELNEDEX
 			if (windowInfo != null && windowInfo.Length == 4)
 			{
 				StartPosition = FormStartPosition.Manual;
+				// the saved size is in pixels: don't scale it to the font again
+				AutoScaleMode = AutoScaleMode.None;
 				Width = windowInfo [0];
 				Height = windowInfo [1];
 				Top = windowInfo [2];
