@@ -4,9 +4,9 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Tao.OpenGl;
 using WELNEDEX;
-using WELNEDEX.Services;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,12 +18,25 @@ namespace BELVONOR.Tests
 	/// </summary>
 	static class Gui
 	{
+		public static readonly Color Background = Color.FromArgb(128, 128, 128);
+
 		public static string Data(string name)
 		{
 			return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name);
 		}
 
-		public static string TempDir(params string[] samples)
+		/// <summary>
+		/// A path as the title and Recent Files show it.
+		/// </summary>
+		public static string Short(string path)
+		{
+			return WELNEDEX.Services.MRUFileListService.ShortenPathname(path);
+		}
+
+		/// <summary>
+		/// A new folder holding copies of the given samples.
+		/// </summary>
+		public static string Folder(params string[] samples)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "belvonor-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
@@ -33,9 +46,26 @@ namespace BELVONOR.Tests
 		}
 
 		/// <summary>
-		/// Start the program as Main does, and show its window.
+		/// Forget every setting, as at a first start.
+		/// </summary>
+		public static void Fresh()
+		{
+			Registry.CurrentUser.DeleteSubKeyTree(@"Software\DraleVio\BELVONOR2", false);
+		}
+
+		/// <summary>
+		/// Start the program as Main does on a first start, and show its window.
 		/// </summary>
 		public static BELVONORForm Start(params string[] args)
+		{
+			Fresh();
+			return Restart(args);
+		}
+
+		/// <summary>
+		/// Start the program again with the settings it has.
+		/// </summary>
+		public static BELVONORForm Restart(params string[] args)
 		{
 			BELVONORForm form = new BELVONORForm(args);
 			form.Show();
@@ -59,9 +89,25 @@ namespace BELVONOR.Tests
 		{
 			form.Renderer.Refresh();
 			Pump();
-			byte[] rgb = new byte[4];
+			byte[] rgb = new byte[3];
+			Gl.glPixelStorei(Gl.GL_PACK_ALIGNMENT, 1);
 			Gl.glReadPixels(x, form.Renderer.Height - 1 - y, 1, 1, Gl.GL_RGB, Gl.GL_UNSIGNED_BYTE, rgb);
+			Gl.glPixelStorei(Gl.GL_PACK_ALIGNMENT, 4);
 			return Color.FromArgb(rgb[0], rgb[1], rgb[2]);
+		}
+
+		/// <summary>
+		/// The whole view as drawn now.
+		/// </summary>
+		public static byte[] Picture(BELVONORForm form)
+		{
+			form.Renderer.Refresh();
+			Pump();
+			byte[] rgb = new byte[form.Renderer.Width * form.Renderer.Height * 3];
+			Gl.glPixelStorei(Gl.GL_PACK_ALIGNMENT, 1);
+			Gl.glReadPixels(0, 0, form.Renderer.Width, form.Renderer.Height, Gl.GL_RGB, Gl.GL_UNSIGNED_BYTE, rgb);
+			Gl.glPixelStorei(Gl.GL_PACK_ALIGNMENT, 4);
+			return rgb;
 		}
 
 		public static Color Centre(BELVONORForm form)
@@ -69,28 +115,87 @@ namespace BELVONOR.Tests
 			return Pixel(form, form.Renderer.Width / 2, form.Renderer.Height / 2);
 		}
 
+		public static Color Corner(BELVONORForm form)
+		{
+			return Pixel(form, 3, 3);
+		}
+
+		/// <summary>
+		/// A key pressed in the window, as the form sees it.
+		/// </summary>
 		public static void Key(Form form, Keys key)
 		{
-			Call(form, typeof(Form), "ProcessDialogKey", key);
+			Call(form, "ProcessDialogKey", key);
 			Pump();
 		}
 
-		public static void Shortcut(Form form, Keys keys)
+		/// <summary>
+		/// A key pressed in the view, as the menu shortcuts see it.
+		/// </summary>
+		public static void Shortcut(BELVONORForm form, Keys keys)
 		{
-			Message msg = Message.Create(((BELVONORForm)form).Renderer.Handle, 0x100, IntPtr.Zero, IntPtr.Zero);
-			object[] args = { msg, keys };
-			typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
+			object[] args = { Message.Create(form.Renderer.Handle, 0x100, IntPtr.Zero, IntPtr.Zero), keys };
+			Method(form, "ProcessCmdKey").Invoke(form, args);
 			Pump();
 		}
 
-		public static object Call(object target, Type type, string method, params object[] args)
+		public static void Mouse(BELVONORForm form, string what, MouseButtons buttons, int x, int y, int delta)
 		{
-			return type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).Invoke(target, args);
+			Call(form.Renderer, "OnMouse" + what, new MouseEventArgs(buttons, 0, x, y, delta));
+		}
+
+		public static void Button(BELVONORForm form, int index)
+		{
+			ToolBar toolBar = Field<ToolBar>(form, "toolBar");
+			Call(toolBar, "OnButtonClick", new ToolBarButtonClickEventArgs(toolBar.Buttons[index]));
+			Pump();
+		}
+
+		public static bool Pushed(BELVONORForm form, int index)
+		{
+			return Field<ToolBar>(form, "toolBar").Buttons[index].Pushed;
+		}
+
+		public static string Status(BELVONORForm form)
+		{
+			return Field<StatusBar>(form, "statusBar").Text;
+		}
+
+		public static object Call(object target, string method, params object[] args)
+		{
+			return Method(target, method).Invoke(target, args);
+		}
+
+		static MethodInfo Method(object target, string name)
+		{
+			for (Type type = target.GetType(); type != null; type = type.BaseType)
+			{
+				MethodInfo method = type.GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+				if (method != null)
+					return method;
+			}
+			throw new MissingMethodException(name);
 		}
 
 		public static T Field<T>(object target, string name)
 		{
 			return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+		}
+
+		/// <summary>
+		/// The control of the given type and text (any text for null) below a window.
+		/// </summary>
+		public static T Find<T>(Control root, string text) where T : Control
+		{
+			foreach (Control child in root.Controls)
+			{
+				if (child is T && (text == null || child.Text.Replace("&", "") == text))
+					return (T)child;
+				T found = Find<T>(child, text);
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 
 		/// <summary>
@@ -109,7 +214,7 @@ namespace BELVONOR.Tests
 				foreach (ToolStripItem candidate in items)
 					if (candidate.Text.Replace("&", "") == text)
 						item = (ToolStripMenuItem)candidate;
-				Assert.NotNull(item);
+				Assert.True(item != null, "menu " + text);
 				items = item.DropDownItems;
 			}
 			return item;
@@ -129,7 +234,7 @@ namespace BELVONOR.Tests
 		{
 			string seen = null;
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			timer.Interval = 100;
+			timer.Interval = 200;
 			timer.Tick += delegate
 			{
 				foreach (Form open in Application.OpenForms)
@@ -156,9 +261,24 @@ namespace BELVONOR.Tests
 			dialog.Close();
 		}
 
-		public static void SetProperty(string name, object value)
+		public static void Accept(Form dialog)
 		{
-			typeof(PropertiesService).GetProperty(name).SetValue(PropertiesService.Instance, value, null);
+			Button accept = (Button)dialog.AcceptButton ?? Find<Button>(dialog, "OK") ?? Find<Button>(dialog, "Open");
+			accept.PerformClick();
+		}
+
+		/// <summary>
+		/// Answers a file dialog with a file name.
+		/// </summary>
+		public static Action<Form> FileName(string path)
+		{
+			return delegate(Form dialog)
+			{
+				foreach (Control c in dialog.Controls)
+					if (c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
+						c.Text = path;
+				Accept(dialog);
+			};
 		}
 	}
 }
