@@ -274,6 +274,12 @@ namespace BELVONOR.Tests
 		{
 			return delegate(Form dialog)
 			{
+				// let the dialog finish its thumbnails first: Mono deadlocks when it is closed during them
+				for (int i = 0; i < 25; i++)
+				{
+					Application.DoEvents();
+					Thread.Sleep(20);
+				}
 				foreach (Control c in dialog.Controls)
 					if (c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
 						c.Text = path;

@@ -77,9 +77,12 @@ public abstract class BELVONORControl : System.Windows.Forms.UserControl {
   }
 
   protected override void OnPaint(PaintEventArgs e) {
+    if (m_context == IntPtr.Zero) {
+      return;
+    }
     // binding the context again shows it the window's present size
     Glx.glXMakeCurrent(m_display, IntPtr.Zero, IntPtr.Zero);
-    if (m_context == IntPtr.Zero || !Glx.glXMakeCurrent(m_display, Handle, m_context)) {
+    if (!Glx.glXMakeCurrent(m_display, Handle, m_context)) {
       return;
     }
     Gl.glViewport(0, 0, Width, Height);
