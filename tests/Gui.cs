@@ -87,12 +87,7 @@ namespace BELVONOR.Tests
 		/// </summary>
 		public static Color Pixel(BELVONORForm form, int x, int y)
 		{
-			form.Renderer.Refresh();
-			Pump();
-			byte[] rgb = new byte[3];
-			Gl.glPixelStorei(Gl.GL_PACK_ALIGNMENT, 1);
-			Gl.glReadPixels(x, form.Renderer.Height - 1 - y, 1, 1, Gl.GL_RGB, Gl.GL_UNSIGNED_BYTE, rgb);
-			Gl.glPixelStorei(Gl.GL_PACK_ALIGNMENT, 4);
+			byte[] rgb = Read(form, x, form.Renderer.Height - 1 - y, 1, 1);
 			return Color.FromArgb(rgb[0], rgb[1], rgb[2]);
 		}
 
@@ -101,11 +96,16 @@ namespace BELVONOR.Tests
 		/// </summary>
 		public static byte[] Picture(BELVONORForm form)
 		{
+			return Read(form, 0, 0, form.Renderer.Width, form.Renderer.Height);
+		}
+
+		static byte[] Read(BELVONORForm form, int x, int y, int width, int height)
+		{
 			form.Renderer.Refresh();
 			Pump();
-			byte[] rgb = new byte[form.Renderer.Width * form.Renderer.Height * 3];
+			byte[] rgb = new byte[width * height * 3];
 			Gl.glPixelStorei(Gl.GL_PACK_ALIGNMENT, 1);
-			Gl.glReadPixels(0, 0, form.Renderer.Width, form.Renderer.Height, Gl.GL_RGB, Gl.GL_UNSIGNED_BYTE, rgb);
+			Gl.glReadPixels(x, y, width, height, Gl.GL_RGB, Gl.GL_UNSIGNED_BYTE, rgb);
 			Gl.glPixelStorei(Gl.GL_PACK_ALIGNMENT, 4);
 			return rgb;
 		}
