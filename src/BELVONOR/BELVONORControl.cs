@@ -56,6 +56,9 @@ public abstract class BELVONORControl : System.Windows.Forms.UserControl {
     if (m_context == IntPtr.Zero || !Glx.glXMakeCurrent(m_display, Handle, m_context)) {
       throw new Exception("Unable to create the OpenGL context.");
     }
+    // Mesa reads the window's size again after a swap: so the first frame
+    // gets the size the control has by then, not the size it has now
+    Glx.glXSwapBuffers(m_display, Handle);
   }
 
   /// <summary>
@@ -77,12 +80,7 @@ public abstract class BELVONORControl : System.Windows.Forms.UserControl {
   }
 
   protected override void OnPaint(PaintEventArgs e) {
-    if (m_context == IntPtr.Zero) {
-      return;
-    }
-    // binding the context again shows it the window's present size
-    Glx.glXMakeCurrent(m_display, IntPtr.Zero, IntPtr.Zero);
-    if (!Glx.glXMakeCurrent(m_display, Handle, m_context)) {
+    if (m_context == IntPtr.Zero || !Glx.glXMakeCurrent(m_display, Handle, m_context)) {
       return;
     }
     Gl.glViewport(0, 0, Width, Height);
