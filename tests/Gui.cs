@@ -87,7 +87,17 @@ namespace BELVONOR.Tests
 		/// </summary>
 		public static Color Pixel(BELVONORForm form, int x, int y)
 		{
-			byte[] rgb = Read(form, x, form.Renderer.Height - 1 - y, 1, 1);
+			form.Renderer.Refresh();
+			Pump();
+			return Shown(form, x, y);
+		}
+
+		/// <summary>
+		/// The view's pixel at (x, y) from its top left, as the last frame left it.
+		/// </summary>
+		public static Color Shown(BELVONORForm form, int x, int y)
+		{
+			byte[] rgb = Read(x, form.Renderer.Height - 1 - y, 1, 1);
 			return Color.FromArgb(rgb[0], rgb[1], rgb[2]);
 		}
 
@@ -96,13 +106,13 @@ namespace BELVONOR.Tests
 		/// </summary>
 		public static byte[] Picture(BELVONORForm form)
 		{
-			return Read(form, 0, 0, form.Renderer.Width, form.Renderer.Height);
-		}
-
-		static byte[] Read(BELVONORForm form, int x, int y, int width, int height)
-		{
 			form.Renderer.Refresh();
 			Pump();
+			return Read(0, 0, form.Renderer.Width, form.Renderer.Height);
+		}
+
+		static byte[] Read(int x, int y, int width, int height)
+		{
 			byte[] rgb = new byte[width * height * 3];
 			Gl.glPixelStorei(Gl.GL_PACK_ALIGNMENT, 1);
 			Gl.glReadPixels(x, y, width, height, Gl.GL_RGB, Gl.GL_UNSIGNED_BYTE, rgb);

@@ -33,7 +33,7 @@ namespace BELVONOR.Tests
 			{
 				Assert.Equal("WELNEDEX", form.Text);
 				Assert.Equal("Ready.", Gui.Status(form));
-				Assert.Equal(Gui.Background, Gui.Centre(form));
+				Assert.Equal(Gui.Background, Gui.Shown(form, form.Renderer.Width - 3, form.Renderer.Height - 3));
 				LightInfo light = new LightInfo();
 				Assert.True(light.DeserialiseFromRegistry("Light0"));
 				Assert.True(light.Active && light.Position.Z > 0, "light 1 on, in front");
