@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using WELNEDEX.Geometry;
 using WELNEDEX.IO.IFF;
+using Chunk = WELNEDEX.IO.TDStudio.Chunk;
 using WELNEDEX.Services;
 using WELNEDEX.ThreeD;
 using WELNEDEX.ThreeD.Lightwave;
@@ -100,6 +101,18 @@ namespace BELVONOR.Tests
 		static float Length(Point p)
 		{
 			return (float)Math.Sqrt(p.X * p.X + p.Y * p.Y + p.Z * p.Z);
+		}
+
+		[Fact]
+		public void StudioChunksFollowEachOtherWithoutPadding()
+		{
+			// a chunk of three bytes, then the main chunk
+			string file = Lwo.Write(new byte[] { 0x02, 0x00, 3, 0, 0, 0, 1, 2, 3, 0x4D, 0x4D, 0, 0, 0, 0 });
+			using (FileStream stream = File.OpenRead(file))
+			{
+				Assert.Equal(new byte[] { 1, 2, 3 }, new Chunk(stream).GetData());
+				Assert.Equal(Chunk.PRIMARY, (ushort)new Chunk(stream).GetID());
+			}
 		}
 
 		[Fact]

@@ -75,10 +75,6 @@ namespace WELNEDEX.IO.TDStudio
 			byte[] data = new byte[m_length];
 			m_stream.Read( data, 0, m_length );
 
-			//Data is always word aligned (even), so skip if required.
-			if( m_length % 2 == 1 )
-				m_stream.ReadByte();
-
 			return data;
 		}
 
