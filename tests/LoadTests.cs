@@ -104,6 +104,24 @@ namespace BELVONOR.Tests
 		}
 
 		[Fact]
+		public void ObjectsAreCentredAndScaledWhereverTheyLie()
+		{
+			Gui.Fresh();
+			float[] cube = { -1, -1, -1, 1, -1, -1, 1, 1, -1, -1, 1, -1, -1, -1, 1, 1, -1, 1, 1, 1, 1, -1, 1, 1 };
+			int[][] quads = { new[] { 3, 2, 1, 0 }, new[] { 5, 6, 7, 4 } };
+			float[] away = cube.Select(c => c + 10).ToArray();
+			Assert.Equal(Centred(cube, quads), Centred(away, quads));
+			Assert.Equal(22.5f, Centred(away, quads).Max());
+		}
+
+		static float[] Centred(float[] points, int[][] polygons)
+		{
+			LightwaveObject lwo = Read(Lwo.Object(points, polygons, new[] { 0, 0 }));
+			lwo.CentreAndScale();
+			return lwo.Layers[0].Points.SelectMany(p => new[] { p.X, p.Y, p.Z }).ToArray();
+		}
+
+		[Fact]
 		public void StudioChunksFollowEachOtherWithoutPadding()
 		{
 			// a chunk of three bytes, then the main chunk

@@ -1,6 +1,8 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Tao.OpenGl;
 using WELNEDEX;
 using WELNEDEX.Services;
 using Xunit;
@@ -122,14 +124,18 @@ namespace BELVONOR.Tests
 		[Fact]
 		public void NumberKeysHideAndShowLayers()
 		{
-			using (BELVONORForm form = Gui.Start(Gui.Data("twolayer.lwo")))
+			using (BELVONORForm form = Gui.Start())
 			{
+				int other = Gl.glGenLists(1);	// a display list made before the object's
+				form.LoadFile(Gui.Data("twolayer.lwo"), false);
 				// the cube of layer 1 stands left of the centre
 				int x = form.Renderer.Width / 2 - 60, y = form.Renderer.Height / 2 + 10;
 				Assert.True(Red(Gui.Pixel(form, x, y)));
 				Gui.Key(form, Keys.D1);
 				Assert.Equal(Gui.Background, Gui.Pixel(form, x, y));
 				Gui.Key(form, Keys.D1);
+				Assert.True(Red(Gui.Pixel(form, x, y)));
+				Gl.glDeleteLists(other, 1);
 				Assert.True(Red(Gui.Pixel(form, x, y)));
 			}
 		}
@@ -144,6 +150,21 @@ namespace BELVONOR.Tests
 				Assert.NotEqual(Gui.Background, Gui.Pixel(form, cx, cy));
 				// between two tips of the star, inside its convex hull
 				Assert.Equal(Gui.Background, Gui.Pixel(form, cx + 19, cy - 11));
+
+				// a quad seen edge-on, then a star and a triangle side by side in one plane: both lit alike
+				float[] points = new float[51];
+				for (int i = 0; i < 10; i++)
+				{
+					double angle = -i * Math.PI / 5 + Math.PI / 2, radius = i % 2 == 0 ? 3 : 1.2;
+					points[3 * i] = (float)(Math.Cos(angle) * radius) - 4;
+					points[3 * i + 1] = (float)(Math.Sin(angle) * radius);
+				}
+				new float[] { 1.147f, -2.427f, 0, 4, 3, 0, 6.853f, -2.427f, 0, 0, -1, -1, 0, -1, 1, 0, 1, 1, 0, 1, -1 }.CopyTo(points, 30);
+				int[][] polygons = { new[] { 13, 14, 15, 16 }, new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }, new[] { 10, 11, 12 } };
+				form.LoadFile(Lwo.Object(points, polygons, new[] { 0, 0, 0 }), false);
+				Color left = Gui.Pixel(form, cx - 45, cy), right = Gui.Shown(form, cx + 45, cy);
+				Assert.NotEqual(Gui.Background, left);
+				Assert.InRange(right.R, left.R - 3, left.R + 3);
 			}
 		}
 

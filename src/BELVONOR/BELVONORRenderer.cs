@@ -167,7 +167,7 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
     ArrayList al = new ArrayList(m_3dObject.OpenGLListLength);
     for (int i = 0; i < m_3dObject.OpenGLListLength; i++) {
       if ((bool)m_activeLayers[i]) {
-        al.Add(i+1);
+        al.Add(m_3dObject.OpenGLListBase + i);
       }
     }
     // convert to an array
@@ -256,7 +256,7 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
     
     // should not need to do this since we purge old objects...
     if (m_3dObject != null) {
-      Gl.glDeleteLists(1, m_3dObject.OpenGLListLength);
+      Gl.glDeleteLists(m_3dObject.OpenGLListBase, m_3dObject.OpenGLListLength);
       m_3dObject = null;
       GC.Collect(1);
     } 

@@ -38,6 +38,10 @@ namespace WELNEDEX.ThreeD
 		public abstract void	CalculateFacetNormals();
 		public abstract void	CalculateVertexNormals();
 		public abstract void	BuildOpenGLDisplayLists();
+		public abstract int		OpenGLListBase
+		{
+			get;
+		}
 		public abstract int		OpenGLListLength
 		{
 			get;

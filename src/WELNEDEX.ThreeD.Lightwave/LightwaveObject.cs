@@ -12,16 +12,18 @@ namespace WELNEDEX.ThreeD.Lightwave
 	public sealed class LightwaveObject : ThreeDObject
 	{
 		private string[] m_tags = new string[0];
+		private int m_openGLlistBase = 0;
 		private int m_openGLlistLength = 0;
 		private LightwaveLayer[] m_layers = new LightwaveLayer[0];
 		private LightwaveLayer m_currentTessLayer = null;
+		private Polygon m_currentTessPoly = null;
 		private LightwaveSurface[] m_surfaces = new LightwaveSurface[0];
 
 		#region Virtual/Abstract Methods
 
 		public override void CentreAndScale()
 		{
-			float lowX = 0, highX = 0, lowY = 0, highY = 0, lowZ = 0, highZ = 0;
+			float lowX = float.MaxValue, highX = float.MinValue, lowY = float.MaxValue, highY = float.MinValue, lowZ = float.MaxValue, highZ = float.MinValue;
 
 			// find model limits
 			foreach( LightwaveLayer layer in m_layers )
@@ -31,13 +33,13 @@ namespace WELNEDEX.ThreeD.Lightwave
 				for( int i = 0; i < points.Length; i++ )
 				{
 					if( points[i].X < lowX ) lowX = points[i].X;
-					else if( points[i].X > highX ) highX = points[i].X;
+					if( points[i].X > highX ) highX = points[i].X;
 
 					if( points[i].Y < lowY ) lowY = points[i].Y;
-					else if( points[i].Y > highY ) highY = points[i].Y;
+					if( points[i].Y > highY ) highY = points[i].Y;
 
 					if( points[i].Z < lowZ ) lowZ = points[i].Z;
-					else if( points[i].Z > highZ ) highZ = points[i].Z;
+					if( points[i].Z > highZ ) highZ = points[i].Z;
 				}
 			}
 
@@ -210,7 +212,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 			bool tesselate = PropertiesService.Instance.Tesselate;
 
 			// generate some display lists names
-			Tao.OpenGl.Gl.glGenLists( m_layers.Length );
+			m_openGLlistBase = Tao.OpenGl.Gl.glGenLists( m_layers.Length );
 
 			// create new tesselator
 			Tao.OpenGl.Glu.GLUtesselator tess = Tao.OpenGl.Glu.gluNewTess();
@@ -228,7 +230,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 			{
 				LightwaveLayer layer = m_layers[layerIndex];
 
-				Tao.OpenGl.Gl.glNewList( layerIndex + 1, Tao.OpenGl.Gl.GL_COMPILE );
+				Tao.OpenGl.Gl.glNewList( m_openGLlistBase + layerIndex, Tao.OpenGl.Gl.GL_COMPILE );
 
 				Tao.OpenGl.Gl.glMaterialfv( Tao.OpenGl.Gl.GL_FRONT_AND_BACK, Tao.OpenGl.Gl.GL_SPECULAR, specularColour ); // specular colour
 				Tao.OpenGl.Gl.glMaterialfv( Tao.OpenGl.Gl.GL_FRONT_AND_BACK, Tao.OpenGl.Gl.GL_SHININESS, new float[] { shininess, shininess, shininess } ); //shininess
@@ -326,6 +328,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 						if( OGLBegin )
 						{
 							m_currentTessLayer = layer;
+							m_currentTessPoly = poly;
 
 							LightwaveSurface surface = m_surfaces[poly.SurfaceIndex];
 							if( surface.Smoothing || poly.ForceSmoothing )
@@ -425,6 +428,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 
 								if( surface.DoubleSided && vertexCount > 2 )
 								{
+									if( vertexCount > 4 ) { Tao.OpenGl.Gl.glEnd(); Tao.OpenGl.Gl.glBegin( Tao.OpenGl.Gl.GL_POLYGON ); }
 									for( int j = 0; j < vertexCount; j++ )
 									{
 										int iVertex = poly.Vertices[j];
@@ -455,6 +459,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 								// if double-sided, go back the other way
 								if( surface.DoubleSided && vertexCount > 2 )
 								{
+									if( vertexCount > 4 ) { Tao.OpenGl.Gl.glEnd(); Tao.OpenGl.Gl.glBegin( Tao.OpenGl.Gl.GL_POLYGON ); }
 									Tao.OpenGl.Gl.glNormal3f( poly.Normal.X, poly.Normal.Y, poly.Normal.Z );
 									for( int j = 0; j < vertexCount; j++ )
 									{
@@ -496,6 +501,9 @@ namespace WELNEDEX.ThreeD.Lightwave
 		private void OnTessVertex( IntPtr ptr )
 		{
 			int val = ptr.ToInt32();
+			Point normal = m_currentTessPoly.Normal;
+			if( m_surfaces[m_currentTessPoly.SurfaceIndex].Smoothing || m_currentTessPoly.ForceSmoothing ) normal = m_currentTessPoly.VertexNormals[Array.IndexOf( m_currentTessPoly.Vertices, val )];
+			Tao.OpenGl.Gl.glNormal3f( normal.X, normal.Y, normal.Z );
 			Tao.OpenGl.Gl.glVertex3f( m_currentTessLayer.Points[val].X, m_currentTessLayer.Points[val].Y, m_currentTessLayer.Points[val].Z );
 		}
 
@@ -507,6 +515,11 @@ namespace WELNEDEX.ThreeD.Lightwave
 		#endregion
 
 		#region Properties
+
+		public override int OpenGLListBase
+		{
+			get { return m_openGLlistBase; }
+		}
 
 		public override int OpenGLListLength
 		{
