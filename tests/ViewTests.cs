@@ -151,7 +151,7 @@ namespace BELVONOR.Tests
 				// between two tips of the star, inside its convex hull
 				Assert.Equal(Gui.Background, Gui.Pixel(form, cx + 19, cy - 11));
 
-				// a quad seen edge-on, then a star and a triangle side by side in one plane: both lit alike
+				// a quad seen edge-on, then a star listed from a notch and a triangle side by side in one plane: both lit alike
 				float[] points = new float[51];
 				for (int i = 0; i < 10; i++)
 				{
@@ -160,7 +160,7 @@ namespace BELVONOR.Tests
 					points[3 * i + 1] = (float)(Math.Sin(angle) * radius);
 				}
 				new float[] { 1.147f, -2.427f, 0, 4, 3, 0, 6.853f, -2.427f, 0, 0, -1, -1, 0, -1, 1, 0, 1, 1, 0, 1, -1 }.CopyTo(points, 30);
-				int[][] polygons = { new[] { 13, 14, 15, 16 }, new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }, new[] { 10, 11, 12 } };
+				int[][] polygons = { new[] { 13, 14, 15, 16 }, new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 0 }, new[] { 10, 11, 12 } };
 				form.LoadFile(Lwo.Object(points, polygons, new[] { 0, 0, 0 }), false);
 				Color left = Gui.Pixel(form, cx - 45, cy), right = Gui.Shown(form, cx + 45, cy);
 				Assert.NotEqual(Gui.Background, left);

@@ -109,7 +109,14 @@ namespace WELNEDEX.ThreeD.Lightwave
 						Point pt2 = layer.Points[poly.Vertices[1]];
 						Point pt3 = layer.Points[poly.Vertices[poly.VertexCount - 1]];
 
-						poly.Normal = TriangleNormal( pt3, pt2, pt1 );
+						Point normal = TriangleNormal( pt3, pt2, pt1 );
+						// add the rest of the fan from the second point, so that a notch at the first corner cannot turn the normal round
+						for( int j = 2; j < poly.VertexCount - 1; j++ )
+						{
+							Point fan = TriangleNormal( pt2, layer.Points[poly.Vertices[j + 1]], layer.Points[poly.Vertices[j]] );
+							normal.X += fan.X; normal.Y += fan.Y; normal.Z += fan.Z;
+						}
+						poly.Normal = normal;
 					}
 				}
 			}
