@@ -111,9 +111,10 @@ namespace WELNEDEX
 				MessageBox.Show ("Unhandled Error: " + e.Message, "Error",
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
 				if (DEBUG)
+				{
 					Trace.WriteLine ("Unhandled Error: " + e.Message);
-				if (DEBUG)
 					Trace.WriteLine (e.StackTrace);
+				}
 			}
 		}
 
@@ -215,9 +216,10 @@ namespace WELNEDEX
 			{
 				MessageBox.Show ("Error reading object file: " + e.Message, "Load Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				if (DEBUG)
+				{
 					Trace.WriteLine ("Error reading object file: " + e.Message);
-				if (DEBUG)
 					Trace.WriteLine (e.StackTrace);
+				}
 				MRUFileListService.Instance.RemoveFile (file);
 				statusBar.Text = "Error during load of object file.";
 			}
@@ -226,9 +228,10 @@ namespace WELNEDEX
 				MessageBox.Show ("Internal Error: " + e.Message, "Error",
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
 				if (DEBUG)
+				{
 					Trace.WriteLine ("Internal Error: " + e.Message);
-				if (DEBUG)
 					Trace.WriteLine (e.StackTrace);
+				}
 				MRUFileListService.Instance.RemoveFile (file);
 				statusBar.Text = "Error during process of object file.";
 			}
@@ -334,7 +337,7 @@ namespace WELNEDEX
 			// Initialise the renderer properties from the
 			// persisted properties
 			m_renderer.DisplayMode = (DisplayMode)PropertiesService.Instance.DisplayMode;
-			toolBar.Buttons [(int)m_renderer.DisplayMode + 5].Pushed = true;
+			toolBar.Buttons [(int)m_renderer.DisplayMode + BUTTON_POINTS].Pushed = true;
 			toolBar.Buttons [BUTTON_TRANS].Pushed = PropertiesService.Instance.Transparency;
 			toolBar.Buttons [BUTTON_BACKFACES].Pushed = PropertiesService.Instance.BackFaces;
 			InitLightToggleButtons ();
@@ -347,13 +350,13 @@ namespace WELNEDEX
 		private void InitLightToggleButtons ()
 		{
 			LightInfo light = new LightInfo ();
-			light.DeserialiseFromRegistry ("Light0");
+			light.DeserialiseFromRegistry (LightsDialog.REG_LIGHT1);
 			toolBar.Buttons [BUTTON_LIGHT1].Pushed = light.Active;
-			light.DeserialiseFromRegistry ("Light1");
+			light.DeserialiseFromRegistry (LightsDialog.REG_LIGHT2);
 			toolBar.Buttons [BUTTON_LIGHT2].Pushed = light.Active;
-			light.DeserialiseFromRegistry ("Light2");
+			light.DeserialiseFromRegistry (LightsDialog.REG_LIGHT3);
 			toolBar.Buttons [BUTTON_LIGHT3].Pushed = light.Active;
-			light.DeserialiseFromRegistry ("Light3");
+			light.DeserialiseFromRegistry (LightsDialog.REG_LIGHT4);
 			toolBar.Buttons [BUTTON_LIGHT4].Pushed = light.Active;
 		}
 
@@ -444,16 +447,16 @@ namespace WELNEDEX
 			m_menu.MenuCommands.Add (mainLightingMenu);
 			
 			// create the sub menu items for the light menu:
-			MenuCommand mLightControls = new MenuCommand ("&Light Controls...", imageList, BUTTON_TRANS, Shortcut.CtrlL, new EventHandler (OnMenuLightControls));
+			MenuCommand mLightControls = new MenuCommand ("&Light Controls...", imageList, 12, Shortcut.CtrlL, new EventHandler (OnMenuLightControls));
 			mainLightingMenu.MenuCommands.Add (mLightControls);
 			mainLightingMenu.MenuCommands.Add (splitter);
-			MenuCommand mLight1 = new MenuCommand ("Toggle Light 1", imageList, BUTTON_BACKFACES, new EventHandler (OnMenuLight1));
+			MenuCommand mLight1 = new MenuCommand ("Toggle Light 1", imageList, 13, new EventHandler (OnMenuLight1));
 			mainLightingMenu.MenuCommands.Add (mLight1);
-			MenuCommand mLight2 = new MenuCommand ("Toggle Light 2", imageList, BUTTON_BACKGROUND, new EventHandler (OnMenuLight2));
+			MenuCommand mLight2 = new MenuCommand ("Toggle Light 2", imageList, 14, new EventHandler (OnMenuLight2));
 			mainLightingMenu.MenuCommands.Add (mLight2);
 			MenuCommand mLight3 = new MenuCommand ("Toggle Light 3", imageList, 15, new EventHandler (OnMenuLight3));
 			mainLightingMenu.MenuCommands.Add (mLight3);
-			MenuCommand mLight4 = new MenuCommand ("Toggle Light 4", imageList, BUTTON_LIGHTDIALOG, new EventHandler (OnMenuLight4));
+			MenuCommand mLight4 = new MenuCommand ("Toggle Light 4", imageList, 16, new EventHandler (OnMenuLight4));
 			mainLightingMenu.MenuCommands.Add (mLight4);
 
 			// Create the Help Menu:
@@ -476,19 +479,19 @@ namespace WELNEDEX
 			switch (keyData)
 			{
 			case Keys.Up:
-				m_renderer.Rotation.X -= (PropertiesService.Instance.KeyRotation);
+				m_renderer.Rotation.X -= PropertiesService.Instance.KeyRotation;
 				m_renderer.Invalidate ();
 				break;
 			case Keys.Down:
-				m_renderer.Rotation.X += (PropertiesService.Instance.KeyRotation);
+				m_renderer.Rotation.X += PropertiesService.Instance.KeyRotation;
 				m_renderer.Invalidate ();
 				break;
 			case Keys.Left:
-				m_renderer.Rotation.Y -= (PropertiesService.Instance.KeyRotation);
+				m_renderer.Rotation.Y -= PropertiesService.Instance.KeyRotation;
 				m_renderer.Invalidate ();
 				break;
 			case Keys.Right:
-				m_renderer.Rotation.Y += (PropertiesService.Instance.KeyRotation);
+				m_renderer.Rotation.Y += PropertiesService.Instance.KeyRotation;
 				m_renderer.Invalidate ();
 				break;
 			case Keys.Oemcomma:
@@ -748,9 +751,9 @@ namespace WELNEDEX
 		{
 			toolBar.Buttons [buttonIndex].Pushed = !toolBar.Buttons [buttonIndex].Pushed;
 			LightInfo info = new LightInfo ();
-			info.DeserialiseFromRegistry ("Light" + lightIndex);
+			info.DeserialiseFromRegistry (LightsDialog.REG_LIGHT + lightIndex);
 			info.Active = toolBar.Buttons [buttonIndex].Pushed;
-			info.SerialiseToRegistry ("Light" + lightIndex);
+			info.SerialiseToRegistry (LightsDialog.REG_LIGHT + lightIndex);
 			LightsDialog.UpdateGLLight (Gl.GL_LIGHT0 + lightIndex, info);
 			m_renderer.Invalidate();
 		}
@@ -925,11 +928,11 @@ namespace WELNEDEX
 		{
 			if (e.Delta > 0)
 			{
-				m_renderer.Scaling *= e.Delta * 0.01f;;
+				m_renderer.Scaling *= e.Delta * 0.01f;
 			}
 			else
 			{
-				m_renderer.Scaling /= -e.Delta * 0.01f;;
+				m_renderer.Scaling /= -e.Delta * 0.01f;
 			}
 			m_renderer.Invalidate ();
 		}

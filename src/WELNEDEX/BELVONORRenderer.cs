@@ -4,7 +4,6 @@ using System.Collections;
 using System.Diagnostics;
 using Tao.OpenGl;
 
-using WELNEDEX;
 using WELNEDEX.Services;
 using WELNEDEX.ThreeD;
 using WELNEDEX.Geometry;
@@ -12,7 +11,7 @@ using WELNEDEX.Geometry;
 
 namespace WELNEDEX {
 
-public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
+public sealed class BELVONORRenderer : BELVONORControl {
 
   private bool m_bRender = true;
   private DisplayMode m_displayMode = DisplayMode.SmoothShade;
@@ -50,7 +49,7 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
   public void SetupGLContext() {
     
     if (BELVONORForm.DEBUG) {
-      Trace.WriteLine("BELVONORRenderer::InitGLContext()");
+      Trace.WriteLine("BELVONORRenderer::SetupGLContext()");
     }
 
     // set the shade model to smooth shaded model
@@ -96,7 +95,7 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
     Gl.glEnable(Gl.GL_NORMALIZE);
 
     // blending/alpha
-    if (WELNEDEX.Services.PropertiesService.Instance.Transparency || (DisplayMode == DisplayMode.AAWireframe)) {
+    if (PropertiesService.Instance.Transparency || (DisplayMode == DisplayMode.AAWireframe)) {
       Gl.glEnable(Gl.GL_BLEND);
     }
     else {
@@ -171,7 +170,7 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
       }
     }
     // convert to an array
-    int[] iVertexLists = (int[])(al.ToArray(typeof(System.Int32)));
+    int[] iVertexLists = (int[])al.ToArray(typeof(int));
     Gl.glCallLists(iVertexLists.Length, Gl.GL_UNSIGNED_INT, iVertexLists);
   }
 
@@ -182,7 +181,7 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
     
     LightInfo li = new LightInfo();
     
-    if (!li.DeserialiseFromRegistry("Light0")) {
+    if (!li.DeserialiseFromRegistry(LightsDialog.REG_LIGHT1)) {
 
       li.Colour = Light1Colour;
       li.Intensity = Light1Intensity;
@@ -190,12 +189,12 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
       li.Position = Light1Position;
       li.Active = true;
 
-      li.SerialiseToRegistry("Light0");
+      li.SerialiseToRegistry(LightsDialog.REG_LIGHT1);
     }
 
     LightsDialog.UpdateGLLight(Gl.GL_LIGHT0, li);
     
-    if (!li.DeserialiseFromRegistry("Light1")) {
+    if (!li.DeserialiseFromRegistry(LightsDialog.REG_LIGHT2)) {
 
       li.Colour = Light2Colour;
       li.Intensity = Light2Intensity;
@@ -203,12 +202,12 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
       li.Position = Light2Position;
       li.Active = true;
 
-      li.SerialiseToRegistry("Light1");
+      li.SerialiseToRegistry(LightsDialog.REG_LIGHT2);
     }
 
     LightsDialog.UpdateGLLight(Gl.GL_LIGHT1, li);
     
-    if (!li.DeserialiseFromRegistry("Light2")) {
+    if (!li.DeserialiseFromRegistry(LightsDialog.REG_LIGHT3)) {
 
       li.Colour = Light3Colour;
       li.Intensity = Light3Intensity;
@@ -216,12 +215,12 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
       li.Position = Light3Position;
       li.Active = false;
 
-      li.SerialiseToRegistry("Light2");
+      li.SerialiseToRegistry(LightsDialog.REG_LIGHT3);
     }
 
     LightsDialog.UpdateGLLight(Gl.GL_LIGHT2, li);
     
-    if (!li.DeserialiseFromRegistry("Light3")) {
+    if (!li.DeserialiseFromRegistry(LightsDialog.REG_LIGHT4)) {
 
       li.Colour = Light4Colour;
       li.Intensity = Light4Intensity;
@@ -229,7 +228,7 @@ public sealed class BELVONORRenderer : WELNEDEX.BELVONORControl {
       li.Position = Light4Position;
       li.Active = false;
 
-      li.SerialiseToRegistry("Light3");
+      li.SerialiseToRegistry(LightsDialog.REG_LIGHT4);
     }
 
     LightsDialog.UpdateGLLight(Gl.GL_LIGHT3, li);

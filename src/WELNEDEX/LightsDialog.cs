@@ -212,7 +212,7 @@ namespace WELNEDEX
 				
 				LightInfo info = GetCurrentLightInfo();
 
-				info.Colour = new WELNEDEX.Geometry.ColourTriple( colorDialog.Color );
+				info.Colour = new ColourTriple( colorDialog.Color );
 				UpdateCurrentLight( info );
 			}
 		}
@@ -223,7 +223,7 @@ namespace WELNEDEX
 
 			LightInfo info = GetCurrentLightInfo();
 
-			info.Intensity = (float) bar.Value / 100.0f;
+			info.Intensity = bar.Value / 100.0f;
 			UpdateCurrentLight( info );
 		}
 
@@ -233,7 +233,7 @@ namespace WELNEDEX
 
 			LightInfo info = GetCurrentLightInfo();
 			
-			info.Specular = (float) bar.Value / 100.0f;
+			info.Specular = bar.Value / 100.0f;
 			UpdateCurrentLight( info );
 		}
 
@@ -243,7 +243,7 @@ namespace WELNEDEX
 
 			LightInfo info = GetCurrentLightInfo();
 
-			info.Position.X = ( bar.Value );
+			info.Position.X = bar.Value;
 			UpdateCurrentLight( info );
 		}
 
@@ -253,7 +253,7 @@ namespace WELNEDEX
 
 			LightInfo info = GetCurrentLightInfo();
 
-			info.Position.Y = (float) bar.Value;
+			info.Position.Y = bar.Value;
 			UpdateCurrentLight( info );
 		}
 
@@ -263,7 +263,7 @@ namespace WELNEDEX
 
 			LightInfo info = GetCurrentLightInfo();
 
-			info.Position.Z = (float) bar.Value;
+			info.Position.Z = bar.Value;
 			UpdateCurrentLight( info );
 		}
 		/// <summary>
