@@ -95,7 +95,7 @@ namespace WELNEDEX.ThreeD
 		}
 
 
-		public static bool IsAdjacentToo(Polygon poly1, Polygon poly2)
+		public static bool IsAdjacentTo(Polygon poly1, Polygon poly2)
 		{
 			int		count = 0;
 			

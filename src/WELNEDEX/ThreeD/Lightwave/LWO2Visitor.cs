@@ -191,7 +191,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 				return;
 
 			LightwaveLayer rawLayer = null;
-			if(CurrentLayer.RawPolygons!=null && CurrentLayer.RawPolygons!=null)
+			if(CurrentLayer.RawPolygons!=null)
 			{
 				//Hide the raw polygons in a new layer if exist (and subpatch selected)
 				rawLayer = new LightwaveLayer();
@@ -202,167 +202,167 @@ namespace WELNEDEX.ThreeD.Lightwave
 
 			if(PropertiesService.Instance.Subpatch)
 			{
-				ArrayList oldPnPs = CurrentLayer.SubPatchPolygons;
+				ArrayList oldPolygons = CurrentLayer.SubPatchPolygons;
 				int iterations = PropertiesService.Instance.PatchLevel;
 				for(int currentIter = 0; currentIter < iterations; currentIter++)
 				{
 					//Full points
 					Point[] oldVertices = CurrentLayer.Points;
-					int oldPS = oldPnPs.Count;
-					int oldPttS = oldVertices.Length;
+					int oldPolyCount = oldPolygons.Count;
+					int oldPointCount = oldVertices.Length;
 
 					//Mapping
-					PointInfo[] pointInfos = new PointInfo[oldPttS];
-					EdgeMap edgeMap = new EdgeMap(oldPS << 1);
+					PointInfo[] pointInfos = new PointInfo[oldPointCount];
+					EdgeMap edgeMap = new EdgeMap(oldPolyCount << 1);
 
 					//Populate edgemap
-					ThreeDObject.PopulatePolygonEdgeMap(oldPnPs, edgeMap);
+					ThreeDObject.PopulatePolygonEdgeMap(oldPolygons, edgeMap);
 
 					//New polygon & points buffers (empilate new points at the end of vertices buffer)
-					ArrayList newPl = new ArrayList(oldPS << 2);
-					ArrayList newPts = new ArrayList(oldPttS << 2);
+					ArrayList newPolygons = new ArrayList(oldPolyCount << 2);
+					ArrayList newPoints = new ArrayList(oldPointCount << 2);
 					if(BELVONORForm.DEBUG)
-						Trace.WriteLine("Guessing size of New Poly and Points lists: "+newPl.Capacity+" & "+newPts.Capacity);
+						Trace.WriteLine("Guessing size of New Poly and Points lists: "+newPolygons.Capacity+" & "+newPoints.Capacity);
 
 					//Face points
-					for(int i = 0; i < oldPS; i++)
-						newPts.Add(ThreeDObject.PolygonMidPoint((Polygon)oldPnPs[i],oldVertices));
+					for(int i = 0; i < oldPolyCount; i++)
+						newPoints.Add(ThreeDObject.PolygonMidPoint((Polygon)oldPolygons[i],oldVertices));
 
 					//Main loop
-					for(int pPI = 0; pPI < oldPS; pPI++)
+					for(int polyIndex = 0; polyIndex < oldPolyCount; polyIndex++)
 					{
 						//Current polygon
-						Polygon pPolygon = (Polygon)oldPnPs[pPI];
+						Polygon polygon = (Polygon)oldPolygons[polyIndex];
 					
 						//Foreach vertex in polygon
-						int pPvC = pPolygon.VertexCount;
-						for(int pPvI = 0; pPvI < pPvC; pPvI++)
+						int vertexCount = polygon.VertexCount;
+						for(int vertexIndex = 0; vertexIndex < vertexCount; vertexIndex++)
 						{
 							//Get vertices pair of current edge
-							int pI = pPolygon.Vertices[pPvI];
+							int pI = polygon.Vertices[vertexIndex];
 							Point vA = oldVertices[pI];
 							int pJ;
-							if(pPvI >= pPvC - 1)
-								pJ = pPolygon.Vertices[0];
+							if(vertexIndex >= vertexCount - 1)
+								pJ = polygon.Vertices[0];
 							else
-								pJ = pPolygon.Vertices[pPvI + 1];
+								pJ = polygon.Vertices[vertexIndex + 1];
 							Point vB = oldVertices[pJ];
 								
 							//Coordinates & tags initializations
-							PointInfo pIPI = (PointInfo)pointInfos[pI];
-							PointInfo pJPI = (PointInfo)pointInfos[pJ];
-							if(pIPI == null)
-								pointInfos[pI] = pIPI = new PointInfo();
-							if(pJPI == null)
-								pointInfos[pJ] = pJPI = new PointInfo();
+							PointInfo infoI = pointInfos[pI];
+							PointInfo infoJ = pointInfos[pJ];
+							if(infoI == null)
+								pointInfos[pI] = infoI = new PointInfo();
+							if(infoJ == null)
+								pointInfos[pJ] = infoJ = new PointInfo();
 							EdgeInfo edge = edgeMap[pI,pJ];
 
 							//Compute first kind edge points
 							if(edge.EdgePointIndex==-1)
 							{
-								Point edgePoint = ThreeDObject.EdgeMidPoint((Point)vA,(Point)vB);
-								pIPI.AddEdgePoint(edgePoint);
-								pJPI.AddEdgePoint(edgePoint);
+								Point edgePoint = ThreeDObject.EdgeMidPoint(vA,vB);
+								infoI.AddEdgePoint(edgePoint);
+								infoJ.AddEdgePoint(edgePoint);
 							}
 
 							//Mapping
-							pIPI.AddFacePointRef(pPI);
+							infoI.AddFacePointRef(polyIndex);
 							if(edge.EdgePointIndex==-1)
 							{
-								Point fpC = (Point)newPts[pPI];
+								Point fpC = (Point)newPoints[polyIndex];
 								int adjacentPolygonIndex = edge.PolygonIndex1;
-								if(pPI==adjacentPolygonIndex)
+								if(polyIndex==adjacentPolygonIndex)
 									adjacentPolygonIndex = edge.PolygonIndex2;
 								if(adjacentPolygonIndex!=-1)
 								{
-									Point fpD = (Point)newPts[adjacentPolygonIndex];
+									Point fpD = (Point)newPoints[adjacentPolygonIndex];
 
 									//Compute second kind edge points
-									edge.EdgePointIndex = newPts.Count;
-									newPts.Add(new Point((vA.X + vB.X + fpC.X + fpD.X) * 0.25f,(vA.Y + vB.Y + fpC.Y + fpD.Y) * 0.25f,(vA.Z + vB.Z + fpC.Z + fpD.Z) * 0.25f));
+									edge.EdgePointIndex = newPoints.Count;
+									newPoints.Add(new Point((vA.X + vB.X + fpC.X + fpD.X) * 0.25f,(vA.Y + vB.Y + fpC.Y + fpD.Y) * 0.25f,(vA.Z + vB.Z + fpC.Z + fpD.Z) * 0.25f));
 								}
 								else
 								{
 									//Compute second kind edge points on boundaries
-									edge.EdgePointIndex = newPts.Count;
-									newPts.Add(new Point((vA.X+vB.X+fpC.X) * 0.33333f,(vA.Y+vB.Y+fpC.Y) * 0.33333f,(vA.Z+vB.Z+fpC.Z) * 0.33333f));
+									edge.EdgePointIndex = newPoints.Count;
+									newPoints.Add(new Point((vA.X+vB.X+fpC.X) * 0.33333f,(vA.Y+vB.Y+fpC.Y) * 0.33333f,(vA.Z+vB.Z+fpC.Z) * 0.33333f));
 								}
 							}
 						}
 					}
 
 					//Compute new vertices
-					for(int pPI = 0; pPI < oldPS; pPI++)
+					for(int polyIndex = 0; polyIndex < oldPolyCount; polyIndex++)
 					{
 						//Current polygon
-						Polygon pPolygon = (Polygon)oldPnPs[pPI];
+						Polygon polygon = (Polygon)oldPolygons[polyIndex];
 					
 						//Foreach vertex in polygon
-						int pPvC = pPolygon.VertexCount;
+						int vertexCount = polygon.VertexCount;
 						
-						for(int pPvI = 0; pPvI < pPvC; pPvI++)
+						for(int vertexIndex = 0; vertexIndex < vertexCount; vertexIndex++)
 						{
 							//Get current vertex
 							int pJ;
-							if(pPvI >= pPvC - 1)
-								pJ = pPolygon.Vertices[0];
+							if(vertexIndex >= vertexCount - 1)
+								pJ = polygon.Vertices[0];
 							else
-								pJ = pPolygon.Vertices[pPvI + 1];
+								pJ = polygon.Vertices[vertexIndex + 1];
 							Point vB = oldVertices[pJ];
-							PointInfo pJPI = (PointInfo)pointInfos[pJ];
+							PointInfo infoJ = pointInfos[pJ];
 							
 							//Compute new vertex position if not already done
-							if(pJPI.NewVertexPointIndex == -1)
+							if(infoJ.NewVertexPointIndex == -1)
 							{
 								//Fetch coefficients
-								float n = pJPI.EdgePointCount;
+								float n = infoJ.EdgePointCount;
 								float nMinus3 = n - 3f;
 								float invN = 1f / n;
 
 								//Compute new position
-								Point aV = pJPI.FacePointAverage(newPts);
-								Point bV = pJPI.EdgePointAverage2R(newPts);
+								Point aV = infoJ.FacePointAverage(newPoints);
+								Point bV = infoJ.EdgePointAverage2R(newPoints);
 								Point cV = new Point((vB.X * nMinus3),(vB.Y * nMinus3),(vB.Z * nMinus3));
 
 								//Complete vertex movement
-								pJPI.NewVertexPointIndex = newPts.Count;
-								newPts.Add(new Point((aV.X + bV.X + cV.X) * invN,(aV.Y + bV.Y + cV.Y) * invN,(aV.Z + bV.Z + cV.Z) * invN));
+								infoJ.NewVertexPointIndex = newPoints.Count;
+								newPoints.Add(new Point((aV.X + bV.X + cV.X) * invN,(aV.Y + bV.Y + cV.Y) * invN,(aV.Z + bV.Z + cV.Z) * invN));
 							}
 						}
 
 						//Generate new polygons
-						for(int pPvI = 0; pPvI < pPvC; pPvI++)
+						for(int vertexIndex = 0; vertexIndex < vertexCount; vertexIndex++)
 						{
-							int pI = pPolygon.Vertices[pPvI];
+							int pI = polygon.Vertices[vertexIndex];
 							int pJ, pK;
-							if(pPvI >= pPvC - 1)
-								pJ = pPolygon.Vertices[0];
+							if(vertexIndex >= vertexCount - 1)
+								pJ = polygon.Vertices[0];
 							else
-								pJ = pPolygon.Vertices[pPvI + 1];
-							if(pPvI >= pPvC - 2)
-								pK = pPolygon.Vertices[(pPvI == pPvC - 2) ? 0 : 1];
+								pJ = polygon.Vertices[vertexIndex + 1];
+							if(vertexIndex >= vertexCount - 2)
+								pK = polygon.Vertices[(vertexIndex == vertexCount - 2) ? 0 : 1];
 							else
-								pK = pPolygon.Vertices[pPvI + 2];
+								pK = polygon.Vertices[vertexIndex + 2];
 
 							EdgeInfo e1 = edgeMap[pI,pJ];
 							EdgeInfo e2 = edgeMap[pJ,pK];
-							PointInfo pJPI = (PointInfo)pointInfos[pJ];
+							PointInfo infoJ = pointInfos[pJ];
 
 							//Add the new polygon (all polygons are inserted at the end of the polys buffer, their positions are not relavant)
-							Polygon newP = new Polygon(new int[4] { pPI, e1.EdgePointIndex, pJPI.NewVertexPointIndex, e2.EdgePointIndex });
-							newP.SurfaceIndex = pPolygon.SurfaceIndex;
-							newP.ForceSmoothing = true;
-							newPl.Add(newP);
+							Polygon newPoly = new Polygon(new int[4] { polyIndex, e1.EdgePointIndex, infoJ.NewVertexPointIndex, e2.EdgePointIndex });
+							newPoly.SurfaceIndex = polygon.SurfaceIndex;
+							newPoly.ForceSmoothing = true;
+							newPolygons.Add(newPoly);
 						}
 					}
 				
 					//Copy new points to old buffer
 					if(BELVONORForm.DEBUG)
-						Trace.WriteLine("Real size of New Poly and Points lists: "+newPl.Count+" & "+newPts.Count);
-					CurrentLayer.Points = (Point[])newPts.ToArray(typeof(Point));
-					oldPnPs = newPl;
+						Trace.WriteLine("Real size of New Poly and Points lists: "+newPolygons.Count+" & "+newPoints.Count);
+					CurrentLayer.Points = (Point[])newPoints.ToArray(typeof(Point));
+					oldPolygons = newPolygons;
 					if(currentIter+1 == iterations)
-						CurrentLayer.SubPatchPolygons = newPl;
+						CurrentLayer.SubPatchPolygons = newPolygons;
 				}
 				
 				//final sanity

@@ -6,7 +6,7 @@ using WELNEDEX.Services;
 namespace WELNEDEX.ThreeD.Lightwave
 {
 	/// <summary>
-	/// Lightwave3DObject Class.
+	/// LightwaveObject Class.
 	/// </summary>
 	[Serializable]
 	public sealed class LightwaveObject : ThreeDObject
@@ -253,7 +253,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 				{
 					Polygon poly = layer.Polygons[polyIndex];
 					int vertexCount = poly.VertexCount;
-					bool OGLBegin = false;
+					bool tesselatePoly = false;
 					bool skipRender = poly.Ignore;
 
 					if( !skipRender )
@@ -279,10 +279,10 @@ namespace WELNEDEX.ThreeD.Lightwave
 							default:
 								if( doPolys )
 								{
-									if( tesselate ) OGLBegin = IsConcave( poly, layer.Points );
-									else OGLBegin = false;
+									if( tesselate ) tesselatePoly = IsConcave( poly, layer.Points );
+									else tesselatePoly = false;
 
-									if( !OGLBegin ) Tao.OpenGl.Gl.glBegin( Tao.OpenGl.Gl.GL_POLYGON );
+									if( !tesselatePoly ) Tao.OpenGl.Gl.glBegin( Tao.OpenGl.Gl.GL_POLYGON );
 								}
 								else skipRender = true;
 								break;
@@ -332,7 +332,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 
 
 						// handle tesselated polygons
-						if( OGLBegin )
+						if( tesselatePoly )
 						{
 							m_currentTessLayer = layer;
 							m_currentTessPoly = poly;
@@ -340,7 +340,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 							LightwaveSurface surface = m_surfaces[poly.SurfaceIndex];
 							if( surface.Smoothing || poly.ForceSmoothing )
 							{
-								Tao.OpenGl.Glu.gluTessBeginPolygon( tess, IntPtr.Zero ); ;
+								Tao.OpenGl.Glu.gluTessBeginPolygon( tess, IntPtr.Zero );
 								for( int j = 0; j < vertexCount; j++ )
 								{
 									int currentVertexIndex = poly.Vertices[j];
@@ -359,7 +359,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 
 								if( surface.DoubleSided )
 								{
-									Tao.OpenGl.Glu.gluTessBeginPolygon( tess, IntPtr.Zero ); ;
+									Tao.OpenGl.Glu.gluTessBeginPolygon( tess, IntPtr.Zero );
 									for( int j = vertexCount - 1; j >= 0; j-- )
 									{
 										int currentVertexIndex = poly.Vertices[j];
@@ -379,7 +379,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 							}
 							else
 							{
-								Tao.OpenGl.Glu.gluTessBeginPolygon( tess, IntPtr.Zero ); ;
+								Tao.OpenGl.Glu.gluTessBeginPolygon( tess, IntPtr.Zero );
 								Tao.OpenGl.Glu.gluTessNormal( tess, -poly.Normal.X, -poly.Normal.Y, -poly.Normal.Z );
 
 								for( int j = 0; j < vertexCount; j++ )
@@ -397,7 +397,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 
 								if( surface.DoubleSided )
 								{
-									Tao.OpenGl.Glu.gluTessBeginPolygon( tess, IntPtr.Zero ); ;
+									Tao.OpenGl.Glu.gluTessBeginPolygon( tess, IntPtr.Zero );
 									Tao.OpenGl.Glu.gluTessNormal( tess, poly.Normal.X, poly.Normal.Y, poly.Normal.Z );
 
 									for( int j = vertexCount - 1; j >= 0; j-- )

@@ -4,7 +4,7 @@ using WELNEDEX.Geometry;
 namespace WELNEDEX.ThreeD.Lightwave
 {
 	/// <summary>
-	/// LightWave3DSurface Class.
+	/// LightwaveSurface Class.
 	/// </summary>
 	[Serializable]
 	public sealed class LightwaveSurface

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using WELNEDEX.Geometry;
-using WELNEDEX.Services;
 
 namespace WELNEDEX.ThreeD.Lightwave
 {
@@ -53,12 +52,11 @@ namespace WELNEDEX.ThreeD.Lightwave
 
 		    for (int i = 0; i < FaceRefCount; i++)
 		    {
-				Point currentNormal = (Point)points[m_facePointRefs[i]];
-				float weight = 1;
+				Point point = (Point)points[m_facePointRefs[i]];
 
-				xSum += currentNormal.X * weight;
-				ySum += currentNormal.Y * weight;
-				zSum += currentNormal.Z * weight;
+				xSum += point.X;
+				ySum += point.Y;
+				zSum += point.Z;
 		    }
 		    xSum *= weightAverage;
 		    ySum *= weightAverage;
@@ -80,11 +78,10 @@ namespace WELNEDEX.ThreeD.Lightwave
 
 		    for (int i = 0; i < EdgePointCount; i++)
 		    {
-				Point currentNormal = (Point)m_edgePoints[i];
-				float weight = 1;
-				xSum += currentNormal.X * weight;
-				ySum += currentNormal.Y * weight;
-				zSum += currentNormal.Z * weight;
+				Point point = m_edgePoints[i];
+				xSum += point.X;
+				ySum += point.Y;
+				zSum += point.Z;
 		    }
 		    xSum *= weightAverage;
 		    ySum *= weightAverage;
