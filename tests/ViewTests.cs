@@ -52,6 +52,8 @@ namespace BELVONOR.Tests
 				Assert.True(Gui.Pushed(form, 13) && PropertiesService.Instance.BackFaces);
 				Gui.Button(form, 13);
 				Assert.True(Red(Gui.Centre(form)));
+				Gui.Shortcut(form, Keys.Control | Keys.B);
+				Assert.True(Gui.Pushed(form, 13) && !Red(Gui.Centre(form)));
 
 				bool transparency = PropertiesService.Instance.Transparency;
 				Gui.Shortcut(form, Keys.Control | Keys.T);
@@ -218,6 +220,12 @@ namespace BELVONOR.Tests
 					Assert.Equal(centre.ToArgb(), saved.GetPixel(saved.Width / 2, saved.Height / 2).ToArgb());
 					Assert.Equal(Gui.Background.ToArgb(), saved.GetPixel(3, 3).ToArgb());
 				}
+
+				// an object whose name has no extension
+				File.Copy(Path.Combine(folder, "cube.lwo"), Path.Combine(folder, "cube"));
+				form.LoadFile(Path.Combine(folder, "cube"), false);
+				Gui.Answer(() => Gui.Shortcut(form, Keys.Control | Keys.S), Gui.FileName(Path.Combine(folder, "plain.bmp")));
+				Assert.True(File.Exists(Path.Combine(folder, "plain.bmp")));
 			}
 		}
 	}

@@ -437,7 +437,7 @@ namespace WELNEDEX
 			mainRenderMenu.MenuCommands.Add (splitter);
 			MenuCommand mTransparency = new MenuCommand ("&Transparency", imageList, 10, Shortcut.CtrlT, new EventHandler (OnMenuTransparency));
 			mainRenderMenu.MenuCommands.Add (mTransparency);
-			MenuCommand mBackFaces = new MenuCommand ("Show Back &Faces", imageList, 8, Shortcut.CtrlF, new EventHandler(OnMenuBackfaces));
+			MenuCommand mBackFaces = new MenuCommand ("Show Back &Faces", imageList, 8, Shortcut.CtrlB, new EventHandler(OnMenuBackfaces));
 			mainRenderMenu.MenuCommands.Add (mBackFaces);
 			MenuCommand mChangeBackground = new MenuCommand ("&Background Color", imageList, 9, new EventHandler(OnMenuBackground));
 			mainRenderMenu.MenuCommands.Add (mChangeBackground);
@@ -591,7 +591,7 @@ namespace WELNEDEX
 					
 					// create the save dialog to ask the users
 					// where we should save the file:
-					saveFileDialog.FileName = m_lastfile.Substring (0, m_lastfile.LastIndexOf ('.'));
+					saveFileDialog.FileName = Path.ChangeExtension (m_lastfile, null);
 					if (saveFileDialog.ShowDialog() == DialogResult.OK)
 					{
 						string filename = saveFileDialog.FileName;
