@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -41,6 +42,9 @@ namespace BELVONOR.Tests
 			Assert.Equal(new[] { 1, 1, 1, 1, 1 }, Surfaces(lwo.Layers[1]));
 			Assert.Equal(1.5f, lwo.Surfaces[1].MaxSmoothing, 3);
 			Assert.True(lwo.Surfaces[1].Smoothing);
+
+			LightwaveLayer unread = new LightwaveLayer { RawPolygons = new ArrayList { new Polygon(new[] { 0, 1 }) } };
+			Assert.Contains("Polygon (2 points): 0, 1", unread.ToString());
 		}
 
 		[Fact]
@@ -52,6 +56,9 @@ namespace BELVONOR.Tests
 			Assert.Equal(new[] { 0, 1, 0, 1, 0, 1 }, Surfaces(lwo.Layers[0]));
 			Assert.True(lwo.Surfaces.All(s => s.DoubleSided && s.Smoothing));
 			Assert.Equal(30, (int)Math.Round(lwo.Surfaces[1].Colour.Red * 255));
+
+			LightwaveObject empty = Read(Lwo.Write(Encoding.ASCII.GetBytes("FORM\0\0\0\u0004LWOB")));
+			Assert.Equal(0, empty.ObjectInfo.NumLayers);
 		}
 
 		[Fact]
@@ -87,6 +94,12 @@ namespace BELVONOR.Tests
 			Assert.True(Math.Abs(same[1].X) > 0.1f, "shared point smoothed: " + same[1]);
 			Assert.Equal(0f, apart[1].X, 3);
 			Assert.Equal(0f, apart[1].Y, 3);
+
+			// the second quad folded back almost onto the first: too sharp to smooth
+			float[] sharp = (float[])points.Clone();
+			sharp[12] = sharp[15] = -1;
+			sharp[14] = sharp[17] = -0.2f;
+			Assert.Equal(0f, Normals(Lwo.Object(sharp, quads, new[] { 0, 0 }))[1].X, 3);
 		}
 
 		static Point[] Normals(string file)

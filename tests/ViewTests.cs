@@ -167,6 +167,9 @@ namespace BELVONOR.Tests
 				Color left = Gui.Pixel(form, cx - 45, cy), right = Gui.Shown(form, cx + 45, cy);
 				Assert.NotEqual(Gui.Background, left);
 				Assert.InRange(right.R, left.R - 3, left.R + 3);
+
+				// a line and a point on a surface the object does not have
+				Assert.Null(Gui.Answer(() => form.LoadFile(Lwo.Object(points, new[] { new[] { 0, 2 }, new[] { 4 } }, new[] { 5, 5 }), false), Gui.Close));
 			}
 		}
 

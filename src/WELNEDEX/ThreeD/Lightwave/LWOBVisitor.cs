@@ -50,7 +50,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 		public void EndVisit()
 		{
 			// sanity check
-			if(m_layers[0].Polygons != null)
+			if(CurrentLayer.Polygons != null)
 				m_lwObject.Layers = m_layers;
 			else
 				m_lwObject.Layers = new LightwaveLayer[0];

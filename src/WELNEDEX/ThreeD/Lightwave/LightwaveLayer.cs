@@ -102,7 +102,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 			}
 			
 			output.Append("Polygons:\n");
-			foreach (Polygon p in m_polygons)
+			foreach (Polygon p in Polygons)
 			{
 				output.Append("\t").Append(p.ToString()).Append("\n");
 			}

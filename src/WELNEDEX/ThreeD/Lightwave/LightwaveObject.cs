@@ -184,7 +184,7 @@ namespace WELNEDEX.ThreeD.Lightwave
 									tempPoint.CopyFrom( layer.Polygons[polyIndex].Normal );
 									tempPoint = Normalize( tempPoint );
 
-									if( Math.Abs( DotProduct( tempPoly, tempPoint ) ) >= cosMaxSmoothing )
+									if( DotProduct( tempPoly, tempPoint ) >= cosMaxSmoothing )
 									{
 										normal.X += tempPoint.X;
 										normal.Y += tempPoint.Y;
@@ -293,13 +293,13 @@ namespace WELNEDEX.ThreeD.Lightwave
 					{
 						if( poly.SurfaceIndex != curSurface )
 						{
-							curSurface = poly.SurfaceIndex;
-
 							if( poly.SurfaceIndex >= m_surfaces.Length )
 							{
 								if( BELVONORForm.DEBUG ) System.Diagnostics.Trace.WriteLine( "WARNING: Found unknown surface index: " + poly.SurfaceIndex );
 								poly.SurfaceIndex = 0;
 							}
+
+							curSurface = poly.SurfaceIndex;
 
 							LightwaveSurface surface = m_surfaces[poly.SurfaceIndex];
 
