@@ -45,6 +45,9 @@ namespace BELVONOR.Tests
 
 			LightwaveLayer unread = new LightwaveLayer { RawPolygons = new ArrayList { new Polygon(new[] { 0, 1 }) } };
 			Assert.Contains("Polygon (2 points): 0, 1", unread.ToString());
+
+			// a surface whose source name runs to the end of its chunk
+			Assert.Single(Read(Lwo.Write(Lwo.Form(Lwo.Layer(), Lwo.Points(0, 0, 0), Lwo.Chunk("SURF", Encoding.ASCII.GetBytes("One\0Tw"))))).Surfaces);
 		}
 
 		[Fact]
@@ -216,7 +219,7 @@ namespace BELVONOR.Tests
 			return Chunk("FORM", body.ToArray());
 		}
 
-		static byte[] Chunk(string id, byte[] data)
+		public static byte[] Chunk(string id, byte[] data)
 		{
 			MemoryStream chunk = new MemoryStream();
 			chunk.Write(Encoding.ASCII.GetBytes(id), 0, 4);

@@ -177,7 +177,7 @@ namespace WELNEDEX.IO.IFF
 		public static string ReadNullTerminatedString( byte[] data, ref int offset )
 		{
 			StringBuilder builder = new StringBuilder( 24 );
-			for( int i = 0; i < data.Length; i++ )
+			for( int i = 0; i+offset < data.Length; i++ )
 			{
 				if( data[ i+offset ] == 0 )
 					break;
