@@ -30,6 +30,10 @@ namespace BELVONOR.Tests
 				Assert.Equal(new[] { Gui.Short(cube), Gui.Short(star) }, Recent(form).Take(2));
 			}
 			Assert.Equal(new[] { cube, star }, RegistryService.Instance.GetStringArray("MRU", "Files").Take(2));
+
+			// a long path shortened by folders on both sides of its longest folder
+			string deep = "/aaaa/" + new string('p', 31) + "/b/" + new string('q', 30) + "/" + new string('c', 36) + ".lwo";
+			Assert.True(Gui.Short(deep).Length <= 64, Gui.Short(deep));
 		}
 
 		[Fact]

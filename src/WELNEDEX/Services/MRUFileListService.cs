@@ -203,7 +203,7 @@ namespace WELNEDEX.Services
 				
 				if (rightIndex < lastIndex)
 				{
-					workingLength -= parts[++rightIndex].Length - 1;
+					workingLength -= parts[rightIndex++].Length - 1;
 				} 
 
 				if (leftIndex == 0 && rightIndex == lastIndex)		// We're doing something wrong
