@@ -57,11 +57,14 @@ namespace WELNEDEX.Services
 			RegistryKey	keyDefIcon	= keyWELNEDEX.CreateSubKey("DefaultIcon");
 			string		iconPath	= appPath.Substring(0, appPath.LastIndexOf('\\') + 1);
 			keyDefIcon.SetValue(null, iconPath + "BELVONOR.ico");
+			keyDefIcon.Close();
 
-			RegistryKey	keyOpen		= keyWELNEDEX.CreateSubKey("shell").CreateSubKey("open");
+			RegistryKey	keyOpen		= keyWELNEDEX.CreateSubKey(@"shell\open");
 			keyOpen.SetValue(null, "Open with WELNEDEX...");
 			RegistryKey	keyCommand	= keyOpen.CreateSubKey("command");
 			keyCommand.SetValue(null, "\"" + appPath + "\" \"%1\"");
+			keyCommand.Close();
+			keyOpen.Close();
 
 			keyWELNEDEX.Close();
 		}
@@ -69,7 +72,14 @@ namespace WELNEDEX.Services
 		
 		public bool KeyExists(string key)
 		{
-			return (GetReadableKey(key) != null);		
+			RegistryKey		readKey = GetReadableKey(key);
+			
+			if (readKey != null)
+			{
+				readKey.Close();
+			}
+			
+			return (readKey != null);		
 		}
 
 
@@ -86,6 +96,7 @@ namespace WELNEDEX.Services
 				{
 					retVal = val.ToString();
 				}
+				readKey.Close();
 			}
 			
 			return retVal;
@@ -107,6 +118,10 @@ namespace WELNEDEX.Services
 				catch (FormatException)
 				{
 
+				}
+				finally
+				{
+					readKey.Close();
 				}
 			
 			}
@@ -131,6 +146,10 @@ namespace WELNEDEX.Services
 				{
 
 				}
+				finally
+				{
+					readKey.Close();
+				}
 			
 			}
 			
@@ -147,6 +166,7 @@ namespace WELNEDEX.Services
 			if (readKey != null)
 			{
 				retVal = readKey.GetValue(name) as string[];
+				readKey.Close();
 			}
 			
 			return retVal;
@@ -162,6 +182,7 @@ namespace WELNEDEX.Services
 			if (readKey != null)
 			{
 				string[]	array = readKey.GetValue(name) as string[];
+				readKey.Close();
 				
 				if (array != null)
 				{
@@ -194,6 +215,7 @@ namespace WELNEDEX.Services
 			if (readKey != null)
 			{
 				retVal = readKey.GetValue(name) as byte[];
+				readKey.Close();
 			}
 			
 			return retVal;
@@ -254,6 +276,7 @@ namespace WELNEDEX.Services
 		{
 			RegistryKey		rootKey		= Registry.CurrentUser.CreateSubKey(ROOT_KEY);
 			RegistryKey		writableKey	= rootKey.CreateSubKey(key);
+			rootKey.Close();
 			
 			return writableKey;
 		}
@@ -263,6 +286,7 @@ namespace WELNEDEX.Services
 		{
 			RegistryKey		rootKey		= Registry.CurrentUser.CreateSubKey(ROOT_KEY);
 			RegistryKey		readableKey	= rootKey.OpenSubKey(key);
+			rootKey.Close();
 			
 			return readableKey;
 		}
@@ -273,6 +297,7 @@ namespace WELNEDEX.Services
 			RegistryKey		subKey = GetWritableKey(key);
 			
 			subKey.SetValue(name, val);
+			subKey.Close();
 		}
 
 
